@@ -198,12 +198,12 @@ namespace CommonCS {
 			NumberStyles ns = NumberStyles.HexNumber;
 			if (hex.Length == 8) {
 				alpha = byte.Parse(hex.Substring(0, leading + 2), ns);
-				alpha = alpha.Limit(0, 255);
+				alpha = alpha.Limit<byte>(0, 255);
 				leading += 2;
 			}
-			red = byte.Parse(hex.Substring(leading, 2), ns).Limit(0, 255);
-			green = byte.Parse(hex.Substring(leading + 2, 2), ns).Limit(0, 255);
-			blue = byte.Parse(hex.Substring(leading + 4, 2), ns).Limit(0, 255);
+			red = byte.Parse(hex.Substring(leading, 2), ns).Limit<byte>(0, 255);
+			green = byte.Parse(hex.Substring(leading + 2, 2), ns).Limit<byte>(0, 255);
+			blue = byte.Parse(hex.Substring(leading + 4, 2), ns).Limit<byte>(0, 255);
 			return Color.FromArgb(alpha, red, green, blue);
 		}
 
