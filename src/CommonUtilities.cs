@@ -114,7 +114,8 @@ namespace CommonCS
 
             foreach ( object o in list)
             {
-                double? d = o as double?;
+                TypeCode tc = Type.GetTypeCode(o?.GetType());
+                double? d = tc >= TypeCode.SByte && tc <= TypeCode.Decimal ? Convert.ToDouble(o) : (double?)null;
 
                 if (d != null)
                 {
@@ -323,7 +324,8 @@ namespace CommonCS
         {
             MemoryStream ms = new MemoryStream();
             byte[] temp = new byte[stream.Length];
-            stream.Read(temp, 0, temp.Length);
+            for (int n, read = 0; read < temp.Length && (n = stream.Read(temp, read, temp.Length - read)) > 0; )
+                read += n;
             ms.Write(temp);
 
             return Encoding.UTF8.GetString(ms.GetBuffer(), 0, (int)ms.Length);
@@ -444,7 +446,9 @@ namespace CommonCS
 
         public static long LongHash( this string s)
         {
-            byte[] hash = sha256.ComputeHash(Encoding.UTF8.GetBytes(s));
+            byte[] hash;
+            lock (sha256)
+                hash = sha256.ComputeHash(Encoding.UTF8.GetBytes(s));
             long q = 0;
             int shift = 0;
 
@@ -615,7 +619,7 @@ namespace CommonCS
             return true;
         };
 
-        private static readonly Dictionary<string, MemberInfo[]> micache = new Dictionary<string, MemberInfo[]>();
+        private static readonly Dictionary<Tuple<string, MemberFilter>, MemberInfo[]> micache = new Dictionary<Tuple<string, MemberFilter>, MemberInfo[]>();
 
         public static MemberInfo[] FindMembers(Type type, MemberFilter filter)
         {
@@ -625,7 +629,7 @@ namespace CommonCS
 
             lock (micache)
             {
-                if (micache.TryGetValue(type.AssemblyQualifiedName, out match))
+                if (micache.TryGetValue(Tuple.Create(type.AssemblyQualifiedName, filter), out match))
                     return match;
             }
 
@@ -633,7 +637,7 @@ namespace CommonCS
 
             lock (micache)
             {
-                micache[type.AssemblyQualifiedName] = match;
+                micache[Tuple.Create(type.AssemblyQualifiedName, filter)] = match;
             }
 
             return match;

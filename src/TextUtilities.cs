@@ -215,14 +215,14 @@ namespace CommonCS {
 		/// <returns>折り返し処理した文字列</returns>
 		public static string Wrap(this string s, int lineWidth) {
 			// Runs of whitespace collapse: each word is written followed by one space, and temp is
-			// the width of the current line including those spaces. A newline goes before any word
-			// whose width plus its space would pass lineWidth. Example: "aa bb cc" at width 6: "aa
-			// " and "bb " reach 6, "cc " would make 9, so the result is "aa bb \ncc ".
+			// the width of the current line including those spaces. A newline goes before any word but
+			// a line's first whose width plus its space would pass lineWidth. Example: "aa bb cc" at
+			// width 6: "aa " and "bb " reach 6, "cc " would make 9, so the result is "aa bb \ncc ".
 			string[] list = s.Split(new[] { ' ', '\t', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
 			int temp = 0;
 			StringBuilder sb = new StringBuilder();
 			foreach (string word in list) {
-				if (temp + word.Length + 1 > lineWidth) {
+				if (temp > 0 && temp + word.Length + 1 > lineWidth) {
 					sb.Append('\n');
 					temp = 0;
 				}

@@ -45,7 +45,7 @@ namespace CommonCS
             if (enabled != null) return enabled.Value;
 
             string s = o as string;
-            if (s != null) return string.IsNullOrEmpty(s);
+            if (s != null) return !string.IsNullOrEmpty(s);
 
             int? i = o as int?;
             if (i != null) return (i ?? 0) != 0;

@@ -56,8 +56,8 @@ namespace CommonCS.Tests
             Assert.Equal(7, CommonUtilities.Max<int>(3, "7", 2.0));
             Assert.Equal(2, CommonUtilities.Min<int>(3, "7", 2.0));
             Assert.Equal(0, CommonUtilities.Max<int>());
-            Assert.Equal(2.0, CommonUtilities.Average(1.0, 3.0, 100, "x"));
-            Assert.Equal(0.0, CommonUtilities.Average(1, 2));
+            Assert.Equal(2.0, CommonUtilities.Average(1.0, 3, 2f, "x", null));
+            Assert.Equal(0.0, CommonUtilities.Average("x"));
             Assert.Equal(10, 12.Limit(0, 10));
             Assert.Equal(0, (-1).Limit(0, 10));
             int index = 5;
