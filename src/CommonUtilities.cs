@@ -45,14 +45,11 @@ namespace CommonCS
         {
             // case insensitive, and underscores are converted to spaces as part of comparison 
 
-            Enum result;
-
             foreach ( FieldInfo fieldInfo in enumType.GetFields( BindingFlags.Static | BindingFlags.Public))
             {
                 if ( string.Compare( fieldInfo.Name.Replace('_',' '), s, StringComparison.InvariantCultureIgnoreCase) == 0)
                 {
-                    result = (Enum) Enum.Parse( enumType, fieldInfo.Name, true); // there is a Parse case, but this method ignores underscores and is not case sensitive. weird
-                    return result;
+                    return (Enum) Enum.Parse( enumType, fieldInfo.Name, true); // there is a Parse case, but this method ignores underscores and is not case sensitive. weird
                 }
             }
 
@@ -322,13 +319,11 @@ namespace CommonCS
 
         public static string StringFromStream( System.IO.Stream stream)
         {
-            MemoryStream ms = new MemoryStream();
             byte[] temp = new byte[stream.Length];
             for (int n, read = 0; read < temp.Length && (n = stream.Read(temp, read, temp.Length - read)) > 0; )
                 read += n;
-            ms.Write(temp);
 
-            return Encoding.UTF8.GetString(ms.GetBuffer(), 0, (int)ms.Length);
+            return Encoding.UTF8.GetString(temp);
         }
 
         public static void ToFile(this IEnumerable<string> ls, string filename)
@@ -406,14 +401,10 @@ namespace CommonCS
         {
             var StreamResourceInfo = System.Windows.Application.GetResourceStream( new Uri(resourceName, UriKind.Relative));
 
-            string temp;
-
             using (StreamReader sr = new StreamReader(StreamResourceInfo.Stream))
             {
-                temp = sr.ReadToEnd();
+                return sr.ReadToEnd();
             }
-
-            return temp;
         }
 
         /////////////////////////////////////////////////////////////////////
@@ -440,7 +431,7 @@ namespace CommonCS
         {
             DependencyObject parent = o;
 
-            while ((parent = VisualTreeHelper.GetParent(parent)) != null && parent != null)
+            while ((parent = VisualTreeHelper.GetParent(parent)) != null)
                 yield return parent;
         }
 
@@ -471,7 +462,7 @@ namespace CommonCS
 
         public static int DoubleToPercents( double ratio)
         {
-            return (int)Math.Round((double)100*ratio).Limit(0, 100);
+            return (int)Math.Round(100*ratio).Limit(0, 100);
         }
 
         
@@ -536,7 +527,7 @@ namespace CommonCS
 
             public int Range { get { return max - min; } }
 
-            public float Average { get { return count != 0 ? (float)sum / (float)count : 0; } }
+            public float Average { get { return count != 0 ? (float)sum / count : 0; } }
             public int Sum { get { return sum; } }
             public int Num { get { return count; } }
         }

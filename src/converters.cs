@@ -48,10 +48,10 @@ namespace CommonCS
             if (s != null) return !string.IsNullOrEmpty(s);
 
             int? i = o as int?;
-            if (i != null) return (i ?? 0) != 0;
+            if (i != null) return i.Value != 0;
 
             double? d = o as double?;
-            if (d != null) return (d ?? 0) != 0;
+            if (d != null) return d.Value != 0;
 
             Visibility? vis = o as Visibility?;
             if (vis != null) return vis.Value == Visibility.Visible;
