@@ -319,11 +319,11 @@ namespace CommonCS
 
         public static string StringFromStream( System.IO.Stream stream)
         {
-            byte[] temp = new byte[stream.Length];
-            for (int n, read = 0; read < temp.Length && (n = stream.Read(temp, read, temp.Length - read)) > 0; )
+            byte[] buffer = new byte[stream.Length];
+            for (int n, read = 0; read < buffer.Length && (n = stream.Read(buffer, read, buffer.Length - read)) > 0; )
                 read += n;
 
-            return Encoding.UTF8.GetString(temp);
+            return Encoding.UTF8.GetString(buffer);
         }
 
         public static void ToFile(this IEnumerable<string> ls, string filename)
@@ -399,9 +399,9 @@ namespace CommonCS
 
         public static string LoadTextFromResource( string resourceName)
         {
-            var StreamResourceInfo = System.Windows.Application.GetResourceStream( new Uri(resourceName, UriKind.Relative));
+            var resourceInfo = System.Windows.Application.GetResourceStream( new Uri(resourceName, UriKind.Relative));
 
-            using (StreamReader sr = new StreamReader(StreamResourceInfo.Stream))
+            using (StreamReader sr = new StreamReader(resourceInfo.Stream))
             {
                 return sr.ReadToEnd();
             }

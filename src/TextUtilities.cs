@@ -214,21 +214,21 @@ namespace CommonCS {
 		/// <param name="lineWidth">左端から右オーバーフロー限界まで並べられる最大文字数</param>
 		/// <returns>折り返し処理した文字列</returns>
 		public static string Wrap(this string s, int lineWidth) {
-			// Runs of whitespace collapse: each word is written followed by one space, and temp is
-			// the width of the current line including those spaces. A newline goes before any word but
+			// Runs of whitespace collapse: each word is written followed by one space, and lineLength
+			// is the width of the current line including those spaces. A newline goes before any word but
 			// a line's first whose width plus its space would pass lineWidth. Example: "aa bb cc" at
 			// width 6: "aa " and "bb " reach 6, "cc " would make 9, so the result is "aa bb \ncc ".
 			string[] list = s.Split(new[] { ' ', '\t', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
-			int temp = 0;
+			int lineLength = 0;
 			StringBuilder sb = new StringBuilder();
 			foreach (string word in list) {
-				if (temp > 0 && temp + word.Length + 1 > lineWidth) {
+				if (lineLength > 0 && lineLength + word.Length + 1 > lineWidth) {
 					sb.Append('\n');
-					temp = 0;
+					lineLength = 0;
 				}
 				sb.Append(word);
 				sb.Append(' ');
-				temp += word.Length + 1;
+				lineLength += word.Length + 1;
 			}
 			return sb.ToString();
 		}
@@ -243,13 +243,13 @@ namespace CommonCS {
 			int n = -1;
 			if (int.TryParse(s, out n)) {
 				if (n >= 0 && n < 1000000) {
-					int u = n % 10;
+					int lastDigit = n % 10;
 					string suffix = "th";
-					int tens = n % 100;
-					// Tens of 11 to 13 always take "th". Example: 112 has tens 12 and gives
-					// "112th", while 122 has unit 2 and gives "122nd".
-					if (tens < 11 || tens > 13) {
-						switch (u) {
+					int lastTwoDigits = n % 100;
+					// Last two digits of 11 to 13 always take "th". Example: 112 ends in 12 and gives
+					// "112th", while 122 ends in 2 and gives "122nd".
+					if (lastTwoDigits < 11 || lastTwoDigits > 13) {
+						switch (lastDigit) {
 						case 1:
 							suffix = "st";
 							break;
