@@ -617,10 +617,11 @@ namespace CommonCS
             if (type == null) return new MemberInfo[] { };
 
             MemberInfo[] match;
+            var key = Tuple.Create(type.AssemblyQualifiedName, filter);
 
             lock (micache)
             {
-                if (micache.TryGetValue(Tuple.Create(type.AssemblyQualifiedName, filter), out match))
+                if (micache.TryGetValue(key, out match))
                     return match;
             }
 
@@ -628,7 +629,7 @@ namespace CommonCS
 
             lock (micache)
             {
-                micache[Tuple.Create(type.AssemblyQualifiedName, filter)] = match;
+                micache[key] = match;
             }
 
             return match;
